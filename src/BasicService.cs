@@ -3,8 +3,8 @@ using DORDEBEX_IBasicService;
 namespace VelsaVo
 {
     /// <summary>
-    /// Groups the basic master-data services behind one interface. The properties are get-only,
-    /// with no setter or constructor shown.
+    /// Groups the basic master-data services behind one interface; the constructor takes each
+    /// service.
     /// </summary>
     public class BasicService : IBasicService
     {
@@ -16,5 +16,17 @@ namespace VelsaVo
         public IAreaRouterService AreaRouterService { get; }
         public ICachePointService CachePointService { get; }
         public IEquipmentService EquipmentService { get; }
+
+        public BasicService(IAreaInfoService areaInfoService, ILocationInfoService locationInfoService, IMaterielInfoService materielInfoService, IRoadwayInfoService roadwayInfoService, IWarehouseService warehouseService, IAreaRouterService areaRouterService, ICachePointService cachePointService, IEquipmentService equipmentService)
+        {
+            AreaInfoService = areaInfoService;
+            LocationInfoService = locationInfoService;
+            MaterielInfoService = materielInfoService;
+            RoadwayInfoService = roadwayInfoService;
+            WarehouseService = warehouseService;
+            AreaRouterService = areaRouterService;
+            CachePointService = cachePointService;
+            EquipmentService = equipmentService;
+        }
     }
 }

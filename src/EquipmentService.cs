@@ -4,7 +4,6 @@ using DORDEBEX_Core;
 using DORDEBEX_Core.BaseRepository;
 using DORDEBEX_Core.BaseServices;
 using DORDEBEX_DTO.Basic;
-using DORDEBEX_DTO.System;
 using DORDEBEX_IBasicRepository;
 using DORDEBEX_IBasicService;
 using DORDEBEX_Model.Models;
@@ -14,6 +13,10 @@ namespace VelsaVo
 {
     public class EquipmentService : ServiceBase<Dt_Equipment, IEquipmentRepository>, IEquipmentService
     {
+        public EquipmentService(IEquipmentRepository BaseDal) : base(BaseDal)
+        {
+        }
+
         public IEquipmentRepository Repository => BaseDal;
 
         /// <summary>

@@ -5,11 +5,9 @@ using DORDEBEX_Core;
 using DORDEBEX_Core.BaseRepository;
 using DORDEBEX_Core.BaseServices;
 using DORDEBEX_Core.DBManager;
-using DORDEBEX_Core.Extensions;
 using DORDEBEX_DTO.Basic;
 using DORDEBEX_IBasicRepository;
 using DORDEBEX_IBasicService;
-using DORDEBEX_IRecordServices;
 using DORDEBEX_ManualCraneBasicService.Location;
 using DORDEBEX_Model.Models;
 using static NPOI.HSSF.Util.HSSFColor;
@@ -18,6 +16,10 @@ namespace VelsaVo
 {
     public class LocationInfoService : ServiceBase<Dt_LocationInfo, ILocationInfoRepository>, ILocationInfoService
     {
+        public LocationInfoService(ILocationInfoRepository BaseDal) : base(BaseDal)
+        {
+        }
+
         public ILocationInfoRepository Repository => BaseDal;
 
         /// <summary>

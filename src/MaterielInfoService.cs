@@ -6,12 +6,15 @@ using DORDEBEX_IBasicService;
 using DORDEBEX_Model.Models;
 
 using System.DirectoryServices.Protocols;
-using DORDEBEX_Core.Const;
 
 namespace VelsaVo
 {
     public class MaterielInfoService : ServiceBase<Dt_MaterielInfo, IMaterielInfoRepository>, IMaterielInfoService
     {
+        public MaterielInfoService(IMaterielInfoRepository BaseDal) : base(BaseDal)
+        {
+        }
+
         public IMaterielInfoRepository Repository => BaseDal;
 
         /// <summary>

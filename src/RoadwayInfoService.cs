@@ -9,6 +9,10 @@ namespace VelsaVo
 {
     public class RoadwayInfoService : ServiceBase<Dt_RoadwayInfo, IRoadwayInfoRepository>, IRoadwayInfoService
     {
+        public RoadwayInfoService(IRoadwayInfoRepository BaseDal) : base(BaseDal)
+        {
+        }
+
         public IRoadwayInfoRepository Repository => BaseDal;
 
         public override WebResponseContent AddData(SaveModel saveModel)

@@ -9,6 +9,10 @@ namespace VelsaVo
 {
     public class WarehouseService : ServiceBase<Dt_Warehouse, IWarehouseRepository>, IWarehouseService
     {
+        public WarehouseService(IWarehouseRepository BaseDal) : base(BaseDal)
+        {
+        }
+
         public IWarehouseRepository Repository => BaseDal;
 
         public override WebResponseContent AddData(SaveModel saveModel)
