@@ -128,18 +128,8 @@ namespace VelsaVo
             // failed delete never frees an id that is still stored.
             if (base.DeleteData(keys).Status)
             {
-                List<KeyValuePair<string, int>> keyValuePairs = new List<KeyValuePair<string, int>>();
-                list.ForEach(x =>
-                {
-                    // The group key is joined with "_" and split again below, so a roadway or area
-                    // number that contains "_" would shift the parts.
-                    keyValuePairs.Add(new KeyValuePair<string, int>(x.RoadwayNo + "_" + x.WarehouseId + "_" + x.AreaNo, x.LocationID));
-                });
-                foreach (var item in keyValuePairs)
-                {
-                    string[] keys1 = item.Key.Split("_");
-                    IdRecoveryCore.Instance.Release(int.Parse(keys1[1]), keys1[0], keys1[2], item.Value);
-                }
+                // Each LocationID goes back to its own warehouse, roadway and area group.
+                list.ForEach(x => IdRecoveryCore.Instance.Release(x.WarehouseId, x.RoadwayNo, x.AreaNo, x.LocationID));
                 return  content.OK(Appsettings.app(new string[] { "Response", "DeleteSuccess" }));
             }
             else
@@ -285,9 +275,9 @@ namespace VelsaVo
             }
             else
             {
-                // The target roadway is taken from the first unlocked location that has a roadway,
-                // whether that location is free or not. If none exists, the roadway is null.
-                var targetRoadwayNo = Repository.FindMyFirst(x => x.IsLock == false && x.RoadwayNo != null)?.RoadwayNo;
+                // The target roadway is taken from the first free, unlocked location that has a
+                // roadway. If none exists, the roadway is null.
+                var targetRoadwayNo = Repository.FindMyFirst(x => x.LocationStatus == (int)LocationStatusEnum.Free && x.IsLock == false && x.RoadwayNo != null)?.RoadwayNo;
                 return AssignLocation(targetRoadwayNo);
             }
         }
@@ -328,19 +318,18 @@ namespace VelsaVo
             int maxDepth = (int)locationInfo.MaxDepth;
             int depth = locationInfo.Depth;
             // At the deepest position the search wraps around to depth 1 of the same roadway,
-            // column and row. Otherwise it moves to depth + 1; with MaxDepth 3, depth 3 gives 1
+            // floor, column and row. Otherwise it moves to depth + 1; with MaxDepth 3, depth 3 gives 1
             // and depth 2 gives 3.
             if (depth == maxDepth)
             {
-                // Floor is not part of the match, so only roadway, column, row and depth select
-                // the neighbour.
-                var oneLocation = Repository.QueryFirst(x => x.RoadwayNo == locationInfo.RoadwayNo && x.Column == locationInfo.Column && x.Row == locationInfo.Row && x.Depth == 1);
+                // Roadway, floor, column, row and depth select the neighbour.
+                var oneLocation = Repository.QueryFirst(x => x.RoadwayNo == locationInfo.RoadwayNo && x.Floor == locationInfo.Floor && x.Column == locationInfo.Column && x.Row == locationInfo.Row && x.Depth == 1);
                 return oneLocation;
             }
             else
             {
                 depth = depth + 1;
-                var locationInfo2 = Repository.QueryFirst(x => x.RoadwayNo == locationInfo.RoadwayNo && x.Column == locationInfo.Column && x.Row == locationInfo.Row && x.Depth == depth);
+                var locationInfo2 = Repository.QueryFirst(x => x.RoadwayNo == locationInfo.RoadwayNo && x.Floor == locationInfo.Floor && x.Column == locationInfo.Column && x.Row == locationInfo.Row && x.Depth == depth);
                 return locationInfo2;
             }
         }
@@ -358,19 +347,21 @@ namespace VelsaVo
             int depth = locationInfo.Depth;
             if (depth == maxDepth)
             {
-                var oneLocation = Repository.QueryFirst(x => x.RoadwayNo == locationInfo.RoadwayNo && x.Column == locationInfo.Column && x.Row == locationInfo.Row && x.Depth == 1);
+                var oneLocation = Repository.QueryFirst(x => x.RoadwayNo == locationInfo.RoadwayNo && x.Floor == locationInfo.Floor && x.Column == locationInfo.Column && x.Row == locationInfo.Row && x.Depth == 1);
                 return oneLocation;
             }
             else
             {
                 depth = depth + 1;
-                var locationInfo2 = Repository.QueryFirst(x => x.RoadwayNo == locationInfo.RoadwayNo && x.Column == locationInfo.Column && x.Row == locationInfo.Row && x.Depth == depth);
+                var locationInfo2 = Repository.QueryFirst(x => x.RoadwayNo == locationInfo.RoadwayNo && x.Floor == locationInfo.Floor && x.Column == locationInfo.Column && x.Row == locationInfo.Row && x.Depth == depth);
                 return locationInfo2;
             }
         }
 
         public void UpdateLocationFree(Dt_LocationInfo locations, int TaskNum, int changType, bool black)
         {
+            locations.LocationStatus = (int)LocationStatusEnum.Free;
+            Repository.UpdateData(locations);
         }
 
         /// <summary>
@@ -393,9 +384,10 @@ namespace VelsaVo
                 }
                 else
                 {
-                    // At depth 2, returns the depth-1 slot with the same roadway, column and row,
+                    // At depth 2, returns the depth-1 slot with the same roadway, floor, column and row,
                     // or null if none exists.
                     Dt_LocationInfo Location = Repository.FindMyFirst(x => x.RoadwayNo == locationInfo.RoadwayNo
+            && x.Floor == locationInfo.Floor
             && x.Column == locationInfo.Column
             && x.Row == locationInfo.Row
             && x.Depth == (locationInfo.Depth - 1));
