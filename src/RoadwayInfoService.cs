@@ -44,14 +44,14 @@ namespace VelsaVo
         }
 
         /// <summary>
-        /// Writes back the selected roadways without changing any field, so success means only that
-        /// the update ran.
+        /// Unlocks every roadway whose ID is in keys; the disable forms lock them.
         /// </summary>
         public WebResponseContent RoadwayEnableStatus(int[] keys)
         {
             WebResponseContent result = new WebResponseContent();
 
             var roadways = BaseDal.QueryData(x => keys.Contains(x.ID));
+            roadways.ForEach(x => x.IsLock = false);
             if (BaseDal.UpdateData(roadways))
             {
                 return result.OK(Appsettings.app(new string[] { "Response", "ModifySuccess" }));
@@ -67,6 +67,7 @@ namespace VelsaVo
             WebResponseContent result = new WebResponseContent();
 
             var roadways = BaseDal.QueryData(x => keys.Contains(x.ID));
+            roadways.ForEach(x => x.IsLock = true);
             if (BaseDal.UpdateData(roadways))
             {
                 return result.OK(Appsettings.app(new string[] { "Response", "ModifySuccess" }));
@@ -85,6 +86,7 @@ namespace VelsaVo
             WebResponseContent result = new WebResponseContent();
 
             var roadway = Repository.FindFirst(x => x.ID == key);
+            roadway.IsLock = false;
             Repository.UpdateData(roadway);
 
             return result.OK(Appsettings.app(new string[] { "Response", "ModifySuccess" }));
@@ -95,6 +97,7 @@ namespace VelsaVo
             WebResponseContent result = new WebResponseContent();
 
             var roadway = Repository.FindFirst(x => x.ID == key);
+            roadway.IsLock = true;
             Repository.UpdateData(roadway);
 
             return result.OK(Appsettings.app(new string[] { "Response", "ModifySuccess" }));

@@ -44,14 +44,14 @@ namespace VelsaVo
         }
 
         /// <summary>
-        /// Writes back the selected warehouses without changing any field, so success means only
-        /// that the update ran.
+        /// Unlocks every warehouse whose ID is in keys; the disable forms lock them.
         /// </summary>
         public WebResponseContent WarehouseEnableStatus(int[] keys)
         {
             WebResponseContent result = new WebResponseContent();
 
             var warehouses = BaseDal.QueryData(x => keys.Contains(x.ID));
+            warehouses.ForEach(x => x.IsLock = false);
             if (BaseDal.UpdateData(warehouses))
             {
                 return result.OK(Appsettings.app(new string[] { "Response", "ModifySuccess" }));
@@ -67,6 +67,7 @@ namespace VelsaVo
             WebResponseContent result = new WebResponseContent();
 
             var warehouses = BaseDal.QueryData(x => keys.Contains(x.ID));
+            warehouses.ForEach(x => x.IsLock = true);
             if (BaseDal.UpdateData(warehouses))
             {
                 return result.OK(Appsettings.app(new string[] { "Response", "ModifySuccess" }));
@@ -85,6 +86,7 @@ namespace VelsaVo
             WebResponseContent result = new WebResponseContent();
 
             var warehouse = Repository.FindFirst(x => x.ID == key);
+            warehouse.IsLock = false;
             Repository.UpdateData(warehouse);
 
             return result.OK(Appsettings.app(new string[] { "Response", "ModifySuccess" }));
@@ -95,6 +97,7 @@ namespace VelsaVo
             WebResponseContent result = new WebResponseContent();
 
             var warehouse = Repository.FindFirst(x => x.ID == key);
+            warehouse.IsLock = true;
             Repository.UpdateData(warehouse);
 
             return result.OK(Appsettings.app(new string[] { "Response", "ModifySuccess" }));

@@ -133,5 +133,37 @@ namespace VelsaVo.Tests
             Assert.Null(service.Repository.FindFirst(x => x.ID == stored.ID));
             Assert.False(service.DeleteData(new object[] { stored.ID }).Status);
         }
+
+        static void DisableThenEnable(int id, Func<int, bool> isLock, Func<int[], WebResponseContent> disableAll, Func<int[], WebResponseContent> enableAll, Func<int, WebResponseContent> disable, Func<int, WebResponseContent> enable)
+        {
+            Assert.True(disableAll(new[] { id }).Status);
+            Assert.True(isLock(id));
+            Assert.True(enableAll(new[] { id }).Status);
+            Assert.False(isLock(id));
+            Assert.True(disable(id).Status);
+            Assert.True(isLock(id));
+            Assert.True(enable(id).Status);
+            Assert.False(isLock(id));
+        }
+
+        [Fact]
+        public void RoadwayDisableThenEnable()
+        {
+            var service = Basic.RoadwayInfoService;
+            string code = NewCode();
+            service.AddData(Form(("RoadwayNo", code)));
+            DisableThenEnable(service.Repository.FindFirst(x => x.RoadwayNo == code).ID, id => service.Repository.FindFirst(x => x.ID == id).IsLock,
+                service.RoadwayDisableStatus, service.RoadwayEnableStatus, service.RoadwayDisableStatus, service.RoadwayEnableStatus);
+        }
+
+        [Fact]
+        public void WarehouseDisableThenEnable()
+        {
+            var service = Basic.WarehouseService;
+            string code = NewCode();
+            service.AddData(Form(("WarehouseCode", code)));
+            DisableThenEnable(service.Repository.FindFirst(x => x.WarehouseCode == code).ID, id => service.Repository.FindFirst(x => x.ID == id).IsLock,
+                service.WarehouseDisableStatus, service.WarehouseEnableStatus, service.WarehouseDisableStatus, service.WarehouseEnableStatus);
+        }
     }
 }

@@ -36,6 +36,7 @@ namespace DORDEBEX_Model.Models
     {
         public int ID { get; set; }
         public string RoadwayNo { get; set; }
+        public bool IsLock { get; set; }
     }
 
     public class Dt_Warehouse : BaseEntity
@@ -43,6 +44,7 @@ namespace DORDEBEX_Model.Models
         public int ID { get; set; }
         public string WarehouseCode { get; set; }
         public string WarehouseName { get; set; }
+        public bool IsLock { get; set; }
     }
 
     public class Dt_LocationInfo : BaseEntity
