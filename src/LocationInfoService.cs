@@ -175,18 +175,24 @@ namespace VelsaVo
         }
 
         /// <summary>
-        /// The single-key forms assume the ID exists, because FindFirst's result is used without a
-        /// null check. They report success whatever the update returns.
+        /// The single-key forms give ModifyFailed for an id that is not found or an update that is
+        /// not saved.
         /// </summary>
         public WebResponseContent LocationEnableStatus(int key)
         {
             WebResponseContent content = new WebResponseContent();
 
             var location = Repository.FindFirst(x => x.ID == key);
+            if (location == null)
+            {
+                return content.Error(Appsettings.app(new string[] { "Response", "ModifyFailed" }));
+            }
             location.IsLock = false;
-            Repository.UpdateData(location);
-
-            return content.OK(Appsettings.app(new string[] { "Response", "ModifySuccess" }));
+            if (Repository.UpdateData(location))
+            {
+                return content.OK(Appsettings.app(new string[] { "Response", "ModifySuccess" }));
+            }
+            return content.Error(Appsettings.app(new string[] { "Response", "ModifyFailed" }));
         }
 
         public WebResponseContent LocationDisableStatus(int key)
@@ -194,10 +200,16 @@ namespace VelsaVo
             WebResponseContent content = new WebResponseContent();
 
             var location = Repository.FindFirst(x => x.ID == key);
+            if (location == null)
+            {
+                return content.Error(Appsettings.app(new string[] { "Response", "ModifyFailed" }));
+            }
             location.IsLock = true;
-            Repository.UpdateData(location);
-
-            return content.OK(Appsettings.app(new string[] { "Response", "ModifySuccess" }));
+            if (Repository.UpdateData(location))
+            {
+                return content.OK(Appsettings.app(new string[] { "Response", "ModifySuccess" }));
+            }
+            return content.Error(Appsettings.app(new string[] { "Response", "ModifyFailed" }));
         }
 
         /// <summary>
@@ -207,8 +219,7 @@ namespace VelsaVo
         /// <returns></returns>
         public WebResponseContent InitializationLocation(InitializationLocationDTO initializationLocationDTO)
         {
-            // LocationCodes must hold at least two entries. The first code is trimmed before
-            // lookup and the second is not.
+            // LocationCodes must hold at least two entries. Both codes are trimmed before lookup.
             Dt_LocationInfo locInfo = BaseDal.QueryFirst(x => x.LocationCode == initializationLocationDTO.LocationCodes[0].Trim());
             WebResponseContent result = new WebResponseContent();
             if (locInfo == null)
@@ -225,7 +236,7 @@ namespace VelsaVo
             // like the first one.
             if (!string.IsNullOrEmpty(initializationLocationDTO.LocationCodes[1]))
             {
-                locationInfo2 = BaseDal.QueryFirst(x => x.LocationCode == initializationLocationDTO.LocationCodes[1]);
+                locationInfo2 = BaseDal.QueryFirst(x => x.LocationCode == initializationLocationDTO.LocationCodes[1].Trim());
                 if (locationInfo2 == null)
                 {
                     return result.Error(Appsettings.app(new string[] { "Services", "Location", "SecondLocationEmpty" }));

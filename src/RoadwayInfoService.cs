@@ -78,18 +78,23 @@ namespace VelsaVo
             }
         }
         /// <summary>
-        /// The result of FindFirst is passed on unchecked. Success is reported whatever the update
-        /// returns.
+        /// An id that is not found, or an update that is not saved, gives ModifyFailed.
         /// </summary>
         public WebResponseContent RoadwayEnableStatus(int key)
         {
             WebResponseContent result = new WebResponseContent();
 
             var roadway = Repository.FindFirst(x => x.ID == key);
+            if (roadway == null)
+            {
+                return result.Error(Appsettings.app(new string[] { "Response", "ModifyFailed" }));
+            }
             roadway.IsLock = false;
-            Repository.UpdateData(roadway);
-
-            return result.OK(Appsettings.app(new string[] { "Response", "ModifySuccess" }));
+            if (Repository.UpdateData(roadway))
+            {
+                return result.OK(Appsettings.app(new string[] { "Response", "ModifySuccess" }));
+            }
+            return result.Error(Appsettings.app(new string[] { "Response", "ModifyFailed" }));
         }
 
         public WebResponseContent RoadwayDisableStatus(int key)
@@ -97,10 +102,16 @@ namespace VelsaVo
             WebResponseContent result = new WebResponseContent();
 
             var roadway = Repository.FindFirst(x => x.ID == key);
+            if (roadway == null)
+            {
+                return result.Error(Appsettings.app(new string[] { "Response", "ModifyFailed" }));
+            }
             roadway.IsLock = true;
-            Repository.UpdateData(roadway);
-
-            return result.OK(Appsettings.app(new string[] { "Response", "ModifySuccess" }));
+            if (Repository.UpdateData(roadway))
+            {
+                return result.OK(Appsettings.app(new string[] { "Response", "ModifySuccess" }));
+            }
+            return result.Error(Appsettings.app(new string[] { "Response", "ModifyFailed" }));
         }
     }
 }

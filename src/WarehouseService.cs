@@ -78,18 +78,23 @@ namespace VelsaVo
             }
         }
         /// <summary>
-        /// The result of FindFirst is passed on unchecked. Success is reported whatever the update
-        /// returns.
+        /// An id that is not found, or an update that is not saved, gives ModifyFailed.
         /// </summary>
         public WebResponseContent WarehouseEnableStatus(int key)
         {
             WebResponseContent result = new WebResponseContent();
 
             var warehouse = Repository.FindFirst(x => x.ID == key);
+            if (warehouse == null)
+            {
+                return result.Error(Appsettings.app(new string[] { "Response", "ModifyFailed" }));
+            }
             warehouse.IsLock = false;
-            Repository.UpdateData(warehouse);
-
-            return result.OK(Appsettings.app(new string[] { "Response", "ModifySuccess" }));
+            if (Repository.UpdateData(warehouse))
+            {
+                return result.OK(Appsettings.app(new string[] { "Response", "ModifySuccess" }));
+            }
+            return result.Error(Appsettings.app(new string[] { "Response", "ModifyFailed" }));
         }
 
         public WebResponseContent WarehouseDisableStatus(int key)
@@ -97,10 +102,16 @@ namespace VelsaVo
             WebResponseContent result = new WebResponseContent();
 
             var warehouse = Repository.FindFirst(x => x.ID == key);
+            if (warehouse == null)
+            {
+                return result.Error(Appsettings.app(new string[] { "Response", "ModifyFailed" }));
+            }
             warehouse.IsLock = true;
-            Repository.UpdateData(warehouse);
-
-            return result.OK(Appsettings.app(new string[] { "Response", "ModifySuccess" }));
+            if (Repository.UpdateData(warehouse))
+            {
+                return result.OK(Appsettings.app(new string[] { "Response", "ModifySuccess" }));
+            }
+            return result.Error(Appsettings.app(new string[] { "Response", "ModifyFailed" }));
         }
     }
 }

@@ -96,6 +96,7 @@ namespace VelsaVo.Tests
             Assert.False(Find(second).IsLock);
             Assert.True(Service.LocationDisableStatus(second.ID).Status);
             Assert.True(Find(second).IsLock);
+            Assert.False(Service.LocationEnableStatus(0).Status || Service.LocationDisableStatus(0).Status);
         }
 
         [Fact]

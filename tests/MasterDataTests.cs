@@ -144,6 +144,7 @@ namespace VelsaVo.Tests
             Assert.True(isLock(id));
             Assert.True(enable(id).Status);
             Assert.False(isLock(id));
+            Assert.False(enable(0).Status || disable(0).Status);
         }
 
         [Fact]
