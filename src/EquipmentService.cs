@@ -25,13 +25,13 @@ namespace VelsaVo
         /// </summary>
         public override WebResponseContent AddData(SaveModel saveModel)
         {
-            var addDatadto = saveModel.MainData.DicToModel<Dt_Equipment>();
-            addDatadto.CreateDate = DateTime.Now;
-            addDatadto.CreateUser = UserContext.Current.UserInfo.User_Name;
+            var equipment = saveModel.MainData.DicToModel<Dt_Equipment>();
+            equipment.CreateDate = DateTime.Now;
+            equipment.CreateUser = UserContext.Current.UserInfo.User_Name;
 
-            addDatadto.ModifyDate = DateTime.Now;
-            addDatadto.ModifyUser = UserContext.Current.UserInfo.User_Name;
-            return base.AddData(new SaveModel() { MainData = addDatadto.ObjToDictionary() });
+            equipment.ModifyDate = DateTime.Now;
+            equipment.ModifyUser = UserContext.Current.UserInfo.User_Name;
+            return base.AddData(new SaveModel() { MainData = equipment.ObjToDictionary() });
         }
     }
 }
