@@ -38,8 +38,6 @@ namespace VelsaVo
 
         public override WebResponseContent DeleteData(object[] keys)
         {
-            WebResponseContent result = new WebResponseContent();
-            var roadwayInfos = BaseDal.QueryData(x => keys.Contains(x.ID));
             return base.DeleteData(keys);
         }
 
