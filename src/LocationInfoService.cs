@@ -83,7 +83,7 @@ namespace VelsaVo
                 }
                 else
                 {
-                    location.LocationID = (int)newLocation;
+                    location.LocationID = newLocation;
                 }
             }
             return base.AddData(new SaveModel() { MainData = location.ObjToDictionary() });
@@ -389,7 +389,7 @@ namespace VelsaVo
             // maximum depth, gives null.
             if (locationInfo.MaxDepth == 2)
             {
-                if (locationInfo.Depth != (int)locationInfo.MaxDepth)
+                if (locationInfo.Depth != locationInfo.MaxDepth)
                 {
                     return null;
                 }
